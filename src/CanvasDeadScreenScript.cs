@@ -185,6 +185,7 @@ public class CanvasDeadScreenScript : MonoBehaviour
         buttonsAudioSource.Play();
         DOTween.Sequence().AppendInterval(buttonsAudioSource.clip.length).AppendCallback(() =>
         {
+            GetComponent<AdsVideoManager>().ShowVideo();
         });
     }
 
