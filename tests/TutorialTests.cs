@@ -45,6 +45,19 @@ public class TutorialTests
     }
 
     [Fact]
+    public void RestartReloadsTheLevelAndMenuLeavesIt()
+    {
+        Play.Fresh("TutorialScene");
+        Play.Run("wait 4", "left", "wait 3", "click RestartButton", "wait 0.1");
+        Assert.Equal("TutorialScene", Play.Scene);
+        Assert.Equal((11, 7), Play.Pigeon);
+        Play.Run("wait 4", "left", "wait 3");
+        Assert.Equal((11, 3), Play.Pigeon);
+        Play.Run("click MenuButton");
+        Assert.Equal("MainScene", Play.Scene);
+    }
+
+    [Fact]
     public void SwipesBeforeTheCountdownEndsOrIntoAWallAreDropped()
     {
         Play.Fresh("TutorialScene");
