@@ -52,8 +52,7 @@ public static class Host
                 return true;
             case "click" when words.Length == 2:
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == words[1]);
-                if (button == null) return false;
-                Console.WriteLine(button.Click() ? "clicked " + button.name : button.name + " is not usable");
+                Console.WriteLine(button == null ? "no " + words[1] + " is shown" : button.Click() ? "clicked " + button.name : button.name + " is not usable");
                 Engine.Step(Frame);
                 return true;
             default: return false;
