@@ -39,6 +39,8 @@ public class DangerController : MonoBehaviour
             waveObj.GetComponent<MeshRenderer>().enabled = true;//Display actpor
             asphaltObj.GetComponent<MeshRenderer>().enabled = true;//Display asphalt
         }
+        // Read before theme 2 turns the idle object off: an inactive renderer has empty bounds.
+        float idleWidth = idle.GetComponent<MeshRenderer>().bounds.size.x;
         switch (DataManager.Instance.theme) //Change anomation by theme
         {
             case 0:
@@ -66,10 +68,14 @@ public class DangerController : MonoBehaviour
         // The hazard covers two maze steps, with walls and cells alternating in the grid.
         float danderSize = 2f * mazeController.getMazeStep().x;//Dander size 3x3
         // Scales the idle mesh so its width matches danderSize; the extra 0.02 closes seams
-        // between neighbouring tiles.
-        transform.localScale = Vector2.one * danderSize / idle.GetComponent<MeshRenderer>().bounds.size.x * transform.localScale.x + new Vector2(0.02f, 0.02f);//Scale
-        // The upper bound is exclusive, so this yields 0 to 2.
-        int animationNumber = Random.Range(0, 3);
+        // between neighbouring tiles. A theme 2 copy is cloned with the idle object already off and
+        // keeps the scale it was cloned with.
+        if (idleWidth > 0)
+        {
+            transform.localScale = Vector2.one * danderSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);//Scale
+        }
+        // The upper bound is exclusive, so this yields 0 to 3.
+        int animationNumber = Random.Range(0, 4);
         if (DataManager.Instance.theme == 0)//Change animation by theme (rand)
         {
             switch (animationNumber)

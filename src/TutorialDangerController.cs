@@ -52,7 +52,9 @@ public class TutorialDangerController : MonoBehaviour
             asphaltObj.GetComponent<MeshRenderer>().enabled = true;
         }
         // Theme 2 uses asphalt and a hole instead of the wave and idle animations, so those
-        // objects are turned off and never given skeleton data.
+        // objects are turned off and never given skeleton data. The idle width is read first: an
+        // inactive renderer has empty bounds.
+        float idleWidth = idle.GetComponent<MeshRenderer>().bounds.size.x;
         switch (DataManager.Instance.theme)
         {
             case 0:
@@ -79,11 +81,14 @@ public class TutorialDangerController : MonoBehaviour
         
         float requaredSize = mazeController.getMazeStep().x * 2f;
         // Scaled so the idle mesh spans two maze steps, one full cell, with 0.02 added to close
-        // gaps between neighbouring cells.
-        transform.localScale = Vector2.one * requaredSize / idle.GetComponent<MeshRenderer>().bounds.size.x * transform.localScale.x + new Vector2(0.02f, 0.02f);
-        // The upper bound is exclusive, so idleNum is 0 to 2 and "idle_4" is picked only in theme
-        // 1.
-        int idleNum = UnityEngine.Random.Range(0, 3);
+        // gaps between neighbouring cells. A theme 2 copy is cloned with the idle object already off
+        // and keeps the scale it was cloned with.
+        if (idleWidth > 0)
+        {
+            transform.localScale = Vector2.one * requaredSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);
+        }
+        // The upper bound is exclusive, so idleNum is 0 to 3.
+        int idleNum = UnityEngine.Random.Range(0, 4);
         if(DataManager.Instance.theme == 0)
         {
             switch (idleNum)

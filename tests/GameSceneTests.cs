@@ -30,7 +30,7 @@ public class GameSceneTests
     [Fact]
     public void TilesSpreadOnlyThroughOpenWallsIntoFreeCells()
     {
-        Play.Fresh("GameScene", d => d.activeLevel = 30);
+        Play.Fresh("GameScene", d => { d.activeLevel = 30; d.theme = 2; });
         Play.Run("wait 12");
         bool[,] matrix = Matrix;
         var tiles = Play.Hazard<DangerController>();

@@ -84,10 +84,15 @@ public class TutorialTests
     [Fact]
     public void TheHazardSpreadsOnlyThroughOpenWalls()
     {
-        Play.Fresh("TutorialScene");
-        Play.Run("wait 14");
-        // (7, 1) lies next to the first tile too, behind a wall.
-        Assert.Equal(new[] { (3, 1), (5, 1), (5, 3) }, Play.Hazard<TutorialDangerController>());
+        foreach (int theme in new[] { 0, 2 })
+        {
+            Play.Fresh("TutorialScene", d => d.theme = theme);
+            Play.Run("wait 14");
+            // (7, 1) lies next to the first tile too, behind a wall.
+            Assert.Equal(new[] { (3, 1), (5, 1), (5, 3) }, Play.Hazard<TutorialDangerController>());
+            // Theme 2 turns the idle body off; every tile still spans one cell.
+            Assert.All(Object.FindObjectsOfType<TutorialDangerController>(), tile => Assert.Equal(Play.One<TutorialMazeController>().getMazeStep().x * 2 + 0.02f, tile.transform.localScale.x, 3));
+        }
     }
 
     [Fact]
