@@ -17,7 +17,7 @@ public class AdsVideoManager : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        progressBar.GetComponent<Image>().enabled = true;
+        progressBar.enabled = true;
         var requester = RewardedVideoRequester.Create();
         requester.NotifyUserOnCompletion(false);
         requester.Request();
@@ -45,7 +45,7 @@ public class AdsVideoManager : MonoBehaviour
 
     void OnAdNotAvailable(AdFormat adFormat)
     {
-        progressBar.GetComponent<Image>().enabled = false;
+        progressBar.enabled = false;
         switch (adFormat)
         {
             case AdFormat.REWARDED_VIDEO:
@@ -58,7 +58,7 @@ public class AdsVideoManager : MonoBehaviour
 
     void OnAdAvailable(Ad ad)
     {
-        progressBar.GetComponent<Image>().enabled = false;
+        progressBar.enabled = false;
         switch (ad.AdFormat)
         {
             case AdFormat.REWARDED_VIDEO:
@@ -70,7 +70,7 @@ public class AdsVideoManager : MonoBehaviour
 
     void OnRequestFail(RequestError error)
     {
-        progressBar.GetComponent<Image>().enabled = false;
+        progressBar.enabled = false;
         Debug.Log("OnRequestError: " + error.Description);
     }
 
@@ -95,7 +95,7 @@ public class AdsVideoManager : MonoBehaviour
                         // Only the button component is disabled here, not its interactable flag,
                         // so it stops responding to clicks.
                         continueButton.enabled = false;
-                        progressBar.GetComponent<Image>().enabled = false;
+                        progressBar.enabled = false;
                         break;
                 }
                 break;
