@@ -31,12 +31,12 @@ public class DangerController : MonoBehaviour
         idle.GetComponent<MeshRenderer>().enabled = false;//Hide idle
         if (isInitialDanger)//If its are initial danger node
         {
-            waveObj.GetComponent<MeshRenderer>().enabled = false;//Hide actpor
+            waveObj.GetComponent<MeshRenderer>().enabled = false;//Hide wave
             asphaltObj.GetComponent<MeshRenderer>().enabled = false;//Hide asphalt
         }
         else
         {
-            waveObj.GetComponent<MeshRenderer>().enabled = true;//Display actpor
+            waveObj.GetComponent<MeshRenderer>().enabled = true;//Display wave
             asphaltObj.GetComponent<MeshRenderer>().enabled = true;//Display asphalt
         }
         // Read before theme 2 turns the idle object off: an inactive renderer has empty bounds.
@@ -66,13 +66,13 @@ public class DangerController : MonoBehaviour
         gameController = GameObject.Find("GameController").GetComponent<GameController>();
         mazeController = GameObject.Find("MazeController").GetComponent<MazeController>();
         // The hazard covers two maze steps, with walls and cells alternating in the grid.
-        float danderSize = 2f * mazeController.getMazeStep().x;//Dander size 3x3
-        // Scales the idle mesh so its width matches danderSize; the extra 0.02 closes seams
+        float dangerSize = 2f * mazeController.getMazeStep().x;//Danger size 3x3
+        // Scales the idle mesh so its width matches dangerSize; the extra 0.02 closes seams
         // between neighbouring tiles. A theme 2 copy is cloned with the idle object already off and
         // keeps the scale it was cloned with.
         if (idleWidth > 0)
         {
-            transform.localScale = Vector2.one * danderSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);//Scale
+            transform.localScale = Vector2.one * dangerSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);//Scale
         }
         // The upper bound is exclusive, so this yields 0 to 3.
         int animationNumber = Random.Range(0, 4);
@@ -124,7 +124,7 @@ public class DangerController : MonoBehaviour
         //Delete idle if game is finished
         if (gameController.isGameFinished() && waveObj != null)
         {
-            waveObj.GetComponent<MeshRenderer>().GetComponent<SkeletonAnimation>().AnimationName = string.Empty;
+            waveObj.GetComponent<SkeletonAnimation>().AnimationName = string.Empty;
         }
     }
 
@@ -227,7 +227,7 @@ public class DangerController : MonoBehaviour
                     angle = 0;
                 }
                 //Create danger node
-                GameObject danger = Instantiate(this.gameObject, origin, Quaternion.Euler(0, 0, 0), transform.parent);
+                GameObject danger = Instantiate(this.gameObject, origin, Quaternion.identity, transform.parent);
                 DangerController dangerController = danger.GetComponent<DangerController>();
                 dangerController.isInitialDanger = false;
                 // Calling initDanger here sets wasInited before the clone's own Start runs, so

@@ -79,13 +79,13 @@ public class TutorialDangerController : MonoBehaviour
         gameController = GameObject.Find("GameController").GetComponent<TutorialGameController>();
         mazeController = GameObject.Find("MazeController").GetComponent<TutorialMazeController>();
         
-        float requaredSize = mazeController.getMazeStep().x * 2f;
+        float dangerSize = mazeController.getMazeStep().x * 2f;
         // Scaled so the idle mesh spans two maze steps, one full cell, with 0.02 added to close
         // gaps between neighbouring cells. A theme 2 copy is cloned with the idle object already off
         // and keeps the scale it was cloned with.
         if (idleWidth > 0)
         {
-            transform.localScale = Vector2.one * requaredSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);
+            transform.localScale = Vector2.one * dangerSize / idleWidth * transform.localScale.x + new Vector2(0.02f, 0.02f);
         }
         // The upper bound is exclusive, so idleNum is 0 to 3.
         int idleNum = UnityEngine.Random.Range(0, 4);
@@ -119,7 +119,7 @@ public class TutorialDangerController : MonoBehaviour
         }
         // Initial spread starts after (1 + start delay) times 3 seconds; speed 0 makes initDanger
         // copy at once.
-        Sequence sequence = DOTween.Sequence().AppendInterval((1 + gameController.getDangerStartDelay()) * 3)
+        DOTween.Sequence().AppendInterval((1 + gameController.getDangerStartDelay()) * 3)
         .AppendCallback(() => {
             
             initDanger(0, 180);
@@ -132,7 +132,7 @@ public class TutorialDangerController : MonoBehaviour
     {
         if(gameController.isGameFinished() && waveObj != null)
         {
-            waveObj.GetComponent<MeshRenderer>().GetComponent<SkeletonAnimation>().AnimationName = string.Empty;
+            waveObj.GetComponent<SkeletonAnimation>().AnimationName = string.Empty;
         }
     }
 
@@ -160,7 +160,7 @@ public class TutorialDangerController : MonoBehaviour
                 waveObj.GetComponent<SkeletonAnimation>().timeScale = speed / 2;
                 idle.GetComponent<MeshRenderer>().enabled = false;
                 dangerCollider.GetComponent<BoxCollider2D>().enabled = false;
-                Sequence sequence = DOTween.Sequence().AppendInterval(timeSpeedToMove / 2).AppendCallback(() => {
+                DOTween.Sequence().AppendInterval(timeSpeedToMove / 2).AppendCallback(() => {
                     dangerCollider.GetComponent<BoxCollider2D>().enabled = true;
                 }).AppendInterval(timeSpeedToMove / 2).AppendCallback(() => {
                     // Spreading stops once the game is finished, so no new copies appear after a
@@ -200,13 +200,13 @@ public class TutorialDangerController : MonoBehaviour
     private void tryToCopy(Vector2 copyDirection) 
     {
         Vector3 mazeStep = mazeController.getMazeStep();
-        Vector2 oneCeil = transform.position;
-        oneCeil.x += mazeStep.x * 2f * copyDirection.x;
-        oneCeil.y += mazeStep.y * 2f * copyDirection.y;
-        Vector2 trueCeil = transform.position;
-        trueCeil.x += mazeStep.x * copyDirection.x;
-        trueCeil.y += mazeStep.y * copyDirection.y;
-        if (!Physics2D.Raycast(oneCeil, Vector2.zero, Mathf.Infinity, gameController.getDangerLayer()) && !Physics2D.Raycast(trueCeil, Vector2.zero, Mathf.Infinity, mazeController.getWallLayer())) 
+        Vector2 origin = transform.position;
+        origin.x += mazeStep.x * 2f * copyDirection.x;
+        origin.y += mazeStep.y * 2f * copyDirection.y;
+        Vector2 wallCheck = transform.position;
+        wallCheck.x += mazeStep.x * copyDirection.x;
+        wallCheck.y += mazeStep.y * copyDirection.y;
+        if (!Physics2D.Raycast(origin, Vector2.zero, Mathf.Infinity, gameController.getDangerLayer()) && !Physics2D.Raycast(wallCheck, Vector2.zero, Mathf.Infinity, mazeController.getWallLayer())) 
         {
 
             float angle;
@@ -223,7 +223,7 @@ public class TutorialDangerController : MonoBehaviour
 
             // The copy is cloned from this object and keeps its scale and parent; it is marked
             // non-initial and started right away with the global danger speed.
-            GameObject copiedObject = GameObject.Instantiate(gameObject, (Vector3)oneCeil, Quaternion.Euler(0, 0, 0), transform.parent);
+            GameObject copiedObject = GameObject.Instantiate(gameObject, origin, Quaternion.identity, transform.parent);
             TutorialDangerController controller = copiedObject.GetComponent<TutorialDangerController>();
             controller.isInitialDanger = false;
             controller.initDanger(gameController.getDangerSpeed(), angle);
