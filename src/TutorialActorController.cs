@@ -165,19 +165,19 @@ public class TutorialActorController : MonoBehaviour
                 nextRotation = swipeRotation;
                 break;
             case Direction.Back: 
-                nextVector = new Vector2(0, -1);
+                nextVector = Vector2.down;
                 nextRotation = Quaternion.Euler(0, 0, 0);
                 break;
             case Direction.Front: 
-                nextVector = new Vector2(0, 1);
+                nextVector = Vector2.up;
                 nextRotation = Quaternion.Euler(0, 0, 180);
                 break;
             case Direction.Left: 
-                nextVector = new Vector2(-1, 0);
+                nextVector = Vector2.left;
                 nextRotation = Quaternion.Euler(0, 0, 270);
                 break;
             case Direction.Right: 
-                nextVector = new Vector2(1, 0);
+                nextVector = Vector2.right;
                 nextRotation = Quaternion.Euler(0, 0, 90);
                 break;
     
@@ -235,7 +235,7 @@ public class TutorialActorController : MonoBehaviour
                     actorVector = this.swipeVector;
                     radarObj.rotation = swipeRotation;
                     
-                    Sequence sequence = DOTween.Sequence().Append(transform.DOMove(targetCell, time, false)).AppendCallback(() => {
+                    DOTween.Sequence().Append(transform.DOMove(targetCell, time, false)).AppendCallback(() => {
                         setInAnimation(false);
                     }).AppendCallback(() => {
                         updateTargetCell();
@@ -295,7 +295,7 @@ public class TutorialActorController : MonoBehaviour
                             break;
                     }
                     
-                    Sequence sequence = DOTween.Sequence().Append(transform.DOMove(targetCell, time, false)).AppendCallback(() => {
+                    DOTween.Sequence().Append(transform.DOMove(targetCell, time, false)).AppendCallback(() => {
                         setInAnimation(false);
                     }).AppendCallback(() => {
                         updateTargetCell();
@@ -368,9 +368,8 @@ public class TutorialActorController : MonoBehaviour
                     gameController.getMainThemeAudioSource().Stop();
                     gameController.getStepAudioSource().Stop();
                     gameController.getAdditionalAudioSource().Stop();
-                    // Clip indices used in this class: 3 on win, 0 on death, 1 on hitting a wall;
-                    // the clip list must hold at least four entries.
-                    gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[3];
+                    // The clip list must hold at least four entries, WIN_AUDIO_CLIP being the last.
+                    gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[TutorialGameController.WIN_AUDIO_CLIP];
                     gameController.getAdditionalAudioSource().Play();
                     gameOver = true;
                 }
@@ -405,7 +404,7 @@ public class TutorialActorController : MonoBehaviour
                     pigeon.GetComponent<SkeletonAnimation>().AnimationName = "death2";
                     gameController.getMainThemeAudioSource().Stop();
                     gameController.getStepAudioSource().Stop();
-                    gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[0];
+                    gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[TutorialGameController.DEATH_AUDIO_CLIP];
                     gameController.getAdditionalAudioSource().Play();
                     gameOver = true;
                 }
@@ -517,7 +516,7 @@ public class TutorialActorController : MonoBehaviour
                             pigeon.GetComponent<SkeletonAnimation>().AnimationName = "stop3";
                         }
                         gameController.getStepAudioSource().Stop();
-                        gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[1];
+                        gameController.getAdditionalAudioSource().clip = gameController.getOtherAudioClips()[TutorialGameController.STOP_AUDIO_CLIP];
                         gameController.getAdditionalAudioSource().Play();
                     }
                  
