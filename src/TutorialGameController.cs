@@ -169,7 +169,7 @@ public class TutorialGameController : MonoBehaviour
         int maxLevel = DIFFICULTY_ROOMS[DIFFICULTY_ROOMS.Length - 1];
         // The level is clamped to maxLevel, so additionalParam stays between 0 and 1 for
         // non-negative levels. A maxLevel of zero gives a division by zero here.
-        float additionalParam = (float)(Mathf.Min(maxLevel, activeLevel)) / (float)maxLevel;
+        float additionalParam = (float)Mathf.Min(maxLevel, activeLevel) / maxLevel;
         // Worked example: with maxLevel 30 and activeLevel 15, additionalParam is 0.5, so
         // dangerSpeed is (1 + 2) / 3 = 1, actorSpeed is 4 and the start delay is 2.5 seconds.
         dangerSpeed = 1 + 4 * additionalParam;
@@ -315,7 +315,7 @@ public class TutorialGameController : MonoBehaviour
         // Tweens are cleared first so that pending callbacks, such as the delayed start, do not
         // fire after the scene changes.
         DOTween.Clear();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public void loadOptScene()
